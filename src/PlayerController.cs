@@ -17,7 +17,7 @@ public class PlayerController : MonoBehaviour
     {
         int level = 0;
 
-        // Counts the thresholds reached, so exp 1300 gives 2 and anything from 13700 up gives 22.
+        // Counts the thresholds reached, so exp 1300 gives 4 and anything from 13700 up gives 22.
         while ((level < LEVEL_EXPIRIENCE.Length) && (exp >= LEVEL_EXPIRIENCE[level]))
             level++;
 
