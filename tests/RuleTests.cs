@@ -65,17 +65,10 @@ public class RuleTests
     [Fact]
     public void CameraFlowSmoothsTheHeadsSidewaysLook()
     {
-        var core = new GameObject("core").AddComponent<GameCore>();
-        core.analitics = core.gameObject.AddComponent<AnaliticsSender>();
-        core.gvrViewer = core.gameObject.AddComponent<GvrViewer>();
-        core.headObj = new GameObject("head");
-        var flow = new GameObject("rig").AddComponent<CameraFlow>();
-        flow.followNode = new GameObject("follow").AddComponent<CameraHelperFollower>();
-        flow.followNode.playerNode = new GameObject("player");
-        Engine.Load();
-        Engine.Step();
+        GameScene scene = Fresh.Scene();
+        CameraFlow flow = scene.cameraFlow;
 
-        core.headObj.transform.rotation = Quaternion.Euler(0, 30, 0);
+        scene.Look(30f);
         Engine.Step();
         Assert.InRange(flow.forceVector.x, 0.05f, 0.45f);
         Engine.Step(120);
