@@ -3,14 +3,15 @@ using System.Collections;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows the result of the last run once per scene load, taken from the static resultCache.
+/// Shows the result of the last run at start and after each reset, taken from the static
+/// resultCache.
 /// windowIsEnabled stays true while the window is showing.
 /// </summary>
 public class UIResultWindow : MonoBehaviour {
 
     public static bool windowIsEnabled;
     /// <summary>
-    /// Must be set before Start runs; null keeps the window hidden.
+    /// Set by PlayerController.Reset before its OnReset; null keeps the window hidden.
     /// </summary>
     public static ResultInfo resultCache = null;
 
@@ -68,6 +69,12 @@ public class UIResultWindow : MonoBehaviour {
     }
 
     void Start()
+    {
+        GameCore.instance.playerController.OnReset += Show;
+        Show();
+    }
+
+    void Show()
     {
         if(resultCache == null)
         {

@@ -323,6 +323,32 @@ public class JobTests
     }
 
     [Fact]
+    public void AfterARunTheResultWindowCountsTheScoreIntoTheTotal()
+    {
+        PlayerPrefs.SetInt("score", 4800);
+        PlayerPrefs.SetInt("best_score", 100);
+        GameScene scene = Fresh.Running();
+        UIResultWindow window = scene.resultWindow;
+        Assert.DoesNotContain("show", window.GetComponent<Animator>().triggers);
+        scene.controller.AddScore(1300);
+        scene.controller.Death("test");
+        Engine.Run(3.1f);
+
+        Assert.Contains("show", window.GetComponent<Animator>().triggers);
+        Assert.Equal("4800", window.totalText.text);
+        Assert.False(window.lockerAnimator.gameObject.activeSelf);
+        Engine.Run(5f);
+        Assert.Equal("6100", window.totalText.text);
+        Assert.Equal("0", window.scoreText.text);
+        Assert.Contains("show", window.newBestAnimator.triggers);
+        Assert.Contains("open", window.unlockImageAnimator.triggers);
+        Assert.True(Fresh.Played(window.audioSource, "unlock") && Fresh.Played(window.audioSource, "change"));
+        Assert.True(window.lockerAnimator.gameObject.activeSelf);
+        Engine.Run(3f);
+        Assert.True(window.continueText.activeSelf);
+    }
+
+    [Fact]
     public void TheScoreBoardShowsProgressAndTheNextUnlock()
     {
         GameScene scene = Fresh.Scene();
