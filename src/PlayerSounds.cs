@@ -69,6 +69,7 @@ public class PlayerSounds : MonoBehaviour
         // The inactive source fades in and the active one fades out.
         AudioSource sourceToPlay = loopAudioSources[currentIdle ? 0 : 1];
         AudioSource sourceToStop = loopAudioSources[currentIdle ? 1 : 0];
+        currentIdle = !currentIdle;
 
         sourceToPlay.clip = clip;
 
@@ -113,10 +114,6 @@ public class PlayerSounds : MonoBehaviour
             {
                 sourceToPlay.UnPause();
             }
-            // Only this branch swaps the active source; after a transition currentIdle stays the
-            // same, so the next call fades the same source in again.
-            currentIdle = !currentIdle;
-        
             yield return null;
         }
 

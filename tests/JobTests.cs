@@ -349,6 +349,33 @@ public class JobTests
     }
 
     [Fact]
+    public void EachSoundTransitionFadesTheNewLoopInOnTheOtherSource()
+    {
+        GameScene scene = Fresh.Running();
+        AudioSource[] loops = scene.sounds.loopAudioSources;
+        AudioSource first = loops.Single(s => s.isPlaying);
+        AudioSource second = loops.Single(s => s != first);
+
+        scene.boulder.TakeBonus(ColliderBonus.BoosterType.POWER);
+        Engine.Run(0.5f);
+        Assert.Equal("attack loop", second.clip.name);
+        Assert.True(second.isPlaying);
+        Assert.Equal("roll loop", first.clip.name);
+        Assert.InRange(first.volume, 0.1f, 0.9f);
+        Engine.Run(1.5f);
+        Assert.False(first.isPlaying);
+
+        scene.boulder.TakeBonus(ColliderBonus.BoosterType.SHIELD);
+        Engine.Run(0.5f);
+        Assert.Equal("defence loop", first.clip.name);
+        Assert.True(first.isPlaying);
+        Assert.Equal("attack loop", second.clip.name);
+        Assert.InRange(second.volume, 0.1f, 0.9f);
+        Engine.Run(1.5f);
+        Assert.False(second.isPlaying);
+    }
+
+    [Fact]
     public void TheScoreBoardShowsProgressAndTheNextUnlock()
     {
         GameScene scene = Fresh.Scene();
