@@ -143,7 +143,6 @@ namespace UnityEngine
 
     public enum Space
     {
-        World,
         Self
     }
 
@@ -197,12 +196,12 @@ namespace UnityEngine
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
+        /// <summary>
+        /// About the axis in the object's own space.
+        /// </summary>
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
-            if (relativeTo == Space.Self)
-                localRot = localRot * Quaternion.AngleAxis(angle, axis);
-            else
-                rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+            localRot = localRot * Quaternion.AngleAxis(angle, axis);
         }
 
         static Vector3 Divide(Vector3 a, Vector3 b)

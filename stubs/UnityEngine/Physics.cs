@@ -28,12 +28,11 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
-        public float mass = 1f;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (!isKinematic)
-                velocity = velocity + force * ((mode == ForceMode.Impulse ? 1f : FixedTime) / mass);
+                velocity = velocity + force * (mode == ForceMode.Impulse ? 1f : FixedTime);
         }
 
         /// <summary>
