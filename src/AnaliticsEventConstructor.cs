@@ -54,7 +54,7 @@ public static class AnaliticsEventConstructor
     {
         Event e = new Event();
         e.name = name;
-        for (int i = 0; i + 1 < keysAndValues.Length; i += 2)
+        for (int i = 0; i < keysAndValues.Length; i += 2)
             e.values[keysAndValues[i]] = keysAndValues[i + 1];
         return e;
     }

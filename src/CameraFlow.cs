@@ -7,7 +7,6 @@ using UnityEngine;
 public class CameraFlow : MonoBehaviour
 {
     public CameraHelperFollower followNode;
-    public float followSpeed = 10f;
     public Vector3 forceVector;
 
     private KalmanFilterSimple1D filter = new KalmanFilterSimple1D(0.1, 1);
@@ -23,7 +22,7 @@ public class CameraFlow : MonoBehaviour
         filter.Correct(GameCore.instance.headObj.transform.forward.x);
         forceVector = new Vector3((float)filter.State, 0, 0);
 
-        transform.position = Vector3.Lerp(transform.position, followNode.transform.position, Time.deltaTime * followSpeed);
+        transform.position = Vector3.Lerp(transform.position, followNode.transform.position, Time.deltaTime * 10f);
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ namespace UnityEngine
 
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        const float FrameTime = 1f / 60f;
 
         class Routine
         {
