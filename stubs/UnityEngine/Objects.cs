@@ -155,7 +155,6 @@ namespace UnityEngine
         [NonSerialized] internal List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 lossyScale { get { return parentNode == null ? localScale : Vector3.Scale(parentNode.lossyScale, localScale); } }
 
         public Vector3 position
