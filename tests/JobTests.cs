@@ -95,9 +95,13 @@ public class JobTests
     public void TheTrackChainsChunksAndKeepsThePlayerNearTheOrigin()
     {
         GameScene scene = Fresh.Running();
+        SceneRunner runner = scene.runner;
+        ChunkObject first = runner.currentChunk;
+        while (runner.currentChunk == first)
+            Engine.Step();
+        Assert.True(Vector3.Distance(scene.cameraFlow.transform.position, scene.followNode.transform.position) < 1f);
         Engine.Run(20f);
 
-        SceneRunner runner = scene.runner;
         Assert.NotEqual("chunkStart", runner.prevChunk.name);
         Assert.Equal(3, runner.transform.childCount);
         Assert.True(Vector3.Distance(runner.currentChunk.endPoint.transform.position, runner.nextChunk.startPoint.transform.position) < 0.01f);
