@@ -29,7 +29,6 @@ public class GameScene
     public Renderer musicRenderer;
     public EventTrigger locker;
     public EventTrigger lockerButton;
-    public DeadZone lava;
     public UIScoreBoard scoreBoard;
     public UIResultWindow resultWindow;
 
@@ -173,10 +172,6 @@ public class GameScene
         runner.deathStarSprite = Node("DeathStar").AddComponent<SpriteRenderer>();
         runner.speedCurve = AnimationCurve.Linear(0, 1, 1, 2);
 
-        // Lava along the right side of the track.
-        lava = Node("Lava", null, 10, 0, 0).AddComponent<DeadZone>();
-        Box(lava.gameObject, true, 12, 10, 400);
-
         scoreBoard = ScoreBoard();
         resultWindow = ResultWindow();
     }
@@ -293,8 +288,9 @@ public class GameScene
     }
 
     /// <summary>
-    /// A chunk 30 long: its spawners, named as the editor names them, stand in the middle lane
-    /// from z = 6 on, 3 apart, with spikes beside the lane; SpawnPlacer sets them up from the names.
+    /// A chunk 30 long, with lava along the right side of the lane: its spawners, named as the editor
+    /// names them, stand in the middle lane from z = 6 on, 3 apart, with spikes beside the lane;
+    /// SpawnPlacer sets them up from the names.
     /// The start chunk holds the starter viking.
     /// </summary>
     static GameObject Chunk(string name, bool start, params string[] spawners)
@@ -304,6 +300,7 @@ public class GameScene
         chunk.startPoint = Node("Start", root);
         chunk.endPoint = Node("End", root, 0, 0, 30);
         Box(Node("Ground", root, 0, -0.5f, 15), false, 10, 1, 30);
+        Box(Node("Lava", root, 10, 0, 15), true, 12, 10, 30).gameObject.AddComponent<DeadZone>();
 
         GameObject spawnRoot = Node("Spawners", root);
         for (int i = 0; i < spawners.Length; i++)

@@ -230,12 +230,20 @@ public class JobTests
     }
 
     [Fact]
-    public void LavaKills()
+    public void LavaKillsInEveryRun()
     {
         GameScene scene = Fresh.Running();
         scene.Look(40f);
         Engine.Run(3f);
-        Assert.True(Fresh.Sent("reason=lava"));
+        Assert.True(Fresh.Sent("game_index=0 progress=0 reason=lava"));
+
+        Engine.Run(3.1f);
+        scene.Look(0f);
+        GameScene.Gaze(scene.startStone, 3.1f);
+        Engine.Run(3.6f);
+        scene.Look(40f);
+        Engine.Run(3f);
+        Assert.True(Fresh.Sent("game_index=1 progress=0 reason=lava"));
     }
 
     [Fact]
