@@ -2,6 +2,7 @@
 // each frame (Engine), forces change the velocity, colliders are boxes, and a downward raycast
 // finds the boxes below it.
 using System.Collections.Generic;
+using static System.Math;
 
 namespace UnityEngine
 {
@@ -72,11 +73,6 @@ namespace UnityEngine
             Bounds(out Vector3 min, out Vector3 max);
             other.Bounds(out Vector3 otherMin, out Vector3 otherMax);
             return min.x <= otherMax.x && otherMin.x <= max.x && min.y <= otherMax.y && otherMin.y <= max.y && min.z <= otherMax.z && otherMin.z <= max.z;
-        }
-
-        static float Abs(float f)
-        {
-            return f < 0 ? -f : f;
         }
     }
 
