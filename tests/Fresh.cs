@@ -37,9 +37,17 @@ public static class Fresh
         if (!filled)
             SceneRunner.CHUNK_FILL_COEFF = 0f;
         GameScene scene = Scene();
+        Play(scene);
+        return scene;
+    }
+
+    /// <summary>
+    /// Gazes at the start stone and waits out the intro.
+    /// </summary>
+    public static void Play(GameScene scene)
+    {
         GameScene.Gaze(scene.startStone, 3.1f);
         Engine.Run(3.6f);
-        return scene;
     }
 
     /// <summary>

@@ -239,8 +239,7 @@ public class JobTests
 
         Engine.Run(3.1f);
         scene.Look(0f);
-        GameScene.Gaze(scene.startStone, 3.1f);
-        Engine.Run(3.6f);
+        Fresh.Play(scene);
         scene.Look(40f);
         Engine.Run(3f);
         Assert.True(Fresh.Sent("game_index=1 progress=0 reason=lava"));
