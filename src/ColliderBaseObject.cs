@@ -200,10 +200,14 @@ public class ColliderBaseObject : MonoBehaviour
 
     /// <summary>
     /// Audio sources are created here, so soundLoop and soundEmitter assigned in the Inspector are
-    /// replaced; volume is read once and later volume changes do not reach them.
+    /// replaced; volume is read once and later volume changes do not reach them. In edit mode,
+    /// where this class runs too, nothing is added.
     /// </summary>
     private void Awake()
     {
+        if (!Application.isPlaying)
+            return;
+
         soundLoop = gameObject.AddComponent<AudioSource>();
         soundLoop.loop = true;
         soundLoop.volume = GameCore.instance.soundVolume;

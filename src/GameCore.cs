@@ -96,8 +96,8 @@ public class GameCore : MonoBehaviour
 	public static string GetAndroidId()
 	{
 		// The id is cached after the first lookup, so the Java calls run only once unless they
-		// return empty.
-		if (string.IsNullOrEmpty(android_id))
+		// return empty. Off Android there is no Java bridge and the id stays empty.
+		if (string.IsNullOrEmpty(android_id) && Application.platform == RuntimePlatform.Android)
 		{
 			AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +12,7 @@ public static class Fresh
         Engine.Reset();
         Random.InitState(1);
         GameCore.instance = null;
+        typeof(GameCore).GetField("android_id", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
         Configuration.OnConfigChanged = null;
         Configuration.pro_version = false;
         Configuration.LoadPlayerPrefs();

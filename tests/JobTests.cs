@@ -44,12 +44,14 @@ public class JobTests
     }
 
     [Fact]
-    public void OnAnIPadVRStaysOffAndATapDoesNothing()
+    public void OnAnIPadTheAppStartsWithVROffAndATapDoesNothing()
     {
         SystemInfo.deviceModel = "iPad7,3";
+        Application.platform = RuntimePlatform.IPhonePlayer;
         try
         {
             GameScene scene = Fresh.Scene();
+            Assert.Equal("setAndroidIdData ", AppsFlyer.calls.Last());
             Assert.False(scene.core.gvrViewer.VRModeEnabled);
             scene.Tap();
             Assert.False(scene.core.gvrViewer.VRModeEnabled);
@@ -58,6 +60,7 @@ public class JobTests
         finally
         {
             SystemInfo.deviceModel = "Phone";
+            Application.platform = RuntimePlatform.Android;
         }
     }
 
@@ -483,8 +486,10 @@ public class JobTests
     }
 
     [Fact]
-    public void PlaceToColliderDropsAnObjectOntoTheBoxBelow()
+    public void InTheEditorPlaceToColliderDropsAnObjectOntoTheBoxBelow()
     {
+        Application.isPlaying = false;
+        Engine.Load();
         var ground = new GameObject("ground");
         ground.AddComponent<Collider>().size = new Vector3(4, 1, 4);
         var high = new GameObject("high");
@@ -492,6 +497,7 @@ public class JobTests
         high.AddComponent<Collider>();
         ColliderSolidObject tree = new GameObject("tree").AddComponent<ColliderSolidObject>();
         tree.gameObject.AddComponent<Collider>();
+        Assert.Null(tree.GetComponent<AudioSource>());
         tree.transform.position = new Vector3(1, 5, 1);
 
         tree.PlaceIntoCollider();

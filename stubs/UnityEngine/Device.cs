@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's device side (UnityEngine): touches, the device model, the
-// application (OpenURL remembers and prints the address), PlayerPrefs kept in memory, and the
-// Android Java bridge, which answers with the device id set here. The example and the tests set
-// them as a device would.
+// application (its platform, whether it plays or stands in the editor; OpenURL remembers and
+// prints the address), PlayerPrefs kept in memory, and the Android Java bridge, which answers with
+// the device id set here and throws on any other platform. The example and the tests set them as a
+// device would.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +11,12 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Ended
+    }
+
+    public enum RuntimePlatform
+    {
+        Android,
+        IPhonePlayer
     }
 
     public struct Touch
@@ -32,6 +39,11 @@ namespace UnityEngine
     public static class Application
     {
         public static string bundleIdentifier = "com.example.game";
+        public static RuntimePlatform platform = RuntimePlatform.Android;
+        /// <summary>
+        /// False in the editor with a scene open and the game not playing.
+        /// </summary>
+        public static bool isPlaying = true;
         /// <summary>
         /// The address OpenURL opened last.
         /// </summary>
@@ -97,6 +109,8 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className)
         {
+            if (Application.platform != RuntimePlatform.Android)
+                throw new InvalidOperationException("The Java bridge runs only on Android.");
         }
     }
 }

@@ -46,7 +46,8 @@ namespace UnityEngine
         static int frame;
 
         /// <summary>
-        /// An empty scene on a fresh device: time, prefs, touches and the opened address start over.
+        /// An empty scene, playing, on a fresh device: time, prefs, touches and the opened address
+        /// start over.
         /// </summary>
         public static void Reset()
         {
@@ -60,6 +61,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Input.touches = new Touch[0];
             Application.openedURL = null;
+            Application.isPlaying = true;
         }
 
         /// <summary>
