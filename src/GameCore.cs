@@ -44,11 +44,11 @@ public class GameCore : MonoBehaviour
 
     void Awake()
     {
-        // A second GameCore, for example from reloading the scene, is destroyed so instance keeps
-        // pointing at the first one.
+        // A second GameCore, for example from reloading the scene, is destroyed with its object so
+        // instance keeps pointing at the first one.
         if(instance != null)
         {
-            Destroy(this);
+            Destroy(gameObject);
             return;
         }
 
