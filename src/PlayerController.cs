@@ -159,6 +159,11 @@ public class PlayerController : MonoBehaviour
         Configuration.OnConfigChanged += OnConfigChanged;
     }
 
+    void OnDestroy()
+    {
+        Configuration.OnConfigChanged -= OnConfigChanged;
+    }
+
     void OnConfigChanged(string key)
     {
         if (key == "init")

@@ -136,6 +136,11 @@ public class PlayerSounds : MonoBehaviour
         Configuration.OnConfigChanged += OnConfigChanged;
     }
 
+    void OnDestroy()
+    {
+        Configuration.OnConfigChanged -= OnConfigChanged;
+    }
+
     #endregion
 
     #region Callbacks
