@@ -27,15 +27,15 @@ public class ChunkObject : MonoBehaviour
         while (spawners.Count > 0 && spawnedObjects < maximumChunkFill * SceneRunner.CHUNK_FILL_COEFF)
         {
             int index = Random.Range(0, spawners.Count);
-            var objPr = spawners[index];
+            var spawner = spawners[index];
             spawners.RemoveAt(index);
-            spawnList.Add(objPr);
+            spawnList.Add(spawner);
 
             ++spawnedObjects;
 
             // if grouped
-            if (!string.IsNullOrEmpty(objPr.group))
-                SpawnGroupObjects(objPr.group, spawners, spawnList, ref spawnedObjects);
+            if (!string.IsNullOrEmpty(spawner.group))
+                SpawnGroupObjects(spawner.group, spawners, spawnList, ref spawnedObjects);
         }
 
         // spawn colliders
