@@ -112,12 +112,12 @@ public class UIResultWindow : MonoBehaviour {
         // 0.002 s per point, so 1000 points count up over 2 s. A score of 0 divides by zero to
         // infinity, and Min ends the loop after one frame.
         float secondsForScore = 0.002f;
-        float progressSpeed = resultCache.score * secondsForScore;
+        float progressDuration = resultCache.score * secondsForScore;
         float progress = 0; 
         while(progress < 1)
         {
             TryToPlayScoreSound();
-            progress = Mathf.Min(1, progress + Time.deltaTime / progressSpeed);
+            progress = Mathf.Min(1, progress + Time.deltaTime / progressDuration);
             int currentLevel = PlayerController.GetGlobalLevel((int)Mathf.Lerp(resultCache.total, resultCache.total + resultCache.score, progress), false);
             Invalidate(progress);     
             yield return new WaitForEndOfFrame();
@@ -168,15 +168,15 @@ public class UIResultWindow : MonoBehaviour {
         totalText.text = total.ToString();
         scoreText.text = score.ToString();
         int globalLevelOpen = PlayerController.GetGlobalLevel(total, false);
-        int globalLevelOpenTime = PlayerController.GetGlobalLevel(total, true);
-        levelText.text = string.Format("Level: {0}", globalLevelOpenTime + 1);
+        int globalLevelClamped = PlayerController.GetGlobalLevel(total, true);
+        levelText.text = string.Format("Level: {0}", globalLevelClamped + 1);
         // GLOBAL_EXPIRIENCE is treated as cumulative thresholds, and the level must be below its
         // length. For example, with thresholds [100, 300] and total 150 at level 1, the bar shows
         // 50 of 200, which is 25%.
-        int lastScoreToLevel = globalLevelOpenTime != 0 ? PlayerController.GLOBAL_EXPIRIENCE[globalLevelOpenTime-1] : 0;
+        int lastScoreToLevel = globalLevelClamped != 0 ? PlayerController.GLOBAL_EXPIRIENCE[globalLevelClamped-1] : 0;
         int currentScore = total - lastScoreToLevel;
 
-        int scoreToLevel = globalLevelOpenTime != 0 ? PlayerController.GLOBAL_EXPIRIENCE[globalLevelOpenTime] - PlayerController.GLOBAL_EXPIRIENCE[globalLevelOpenTime - 1] : PlayerController.GLOBAL_EXPIRIENCE[globalLevelOpenTime];
+        int scoreToLevel = globalLevelClamped != 0 ? PlayerController.GLOBAL_EXPIRIENCE[globalLevelClamped] - PlayerController.GLOBAL_EXPIRIENCE[globalLevelClamped - 1] : PlayerController.GLOBAL_EXPIRIENCE[globalLevelClamped];
         this.progress.SetProgress(Mathf.Clamp01((float)currentScore / (float)scoreToLevel));
         openScoreText.text = string.Format("{0}", Mathf.Max(0, scoreToLevel - currentScore));
         openedObjectsText.text = string.Format("Opened: {0}/{1}", globalLevelOpen, PlayerController.GLOBAL_EXPIRIENCE.Length);
